@@ -1,0 +1,74 @@
+// Stand-in for the Facebook SDK, a sign-in stand-in with no network. FB.Init makes the
+// "UnityFacebookSDKPlugin" object and calls back; FB.Login succeeds only for the user that the
+// setting FB_USER names (an environment variable: "id,first name,last name,gender"), else it fails;
+// FB.API answers "/me?fields=..." with the asked-for fields of that user as JSON, and an error when
+// nobody is logged in.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine;
+
+namespace Facebook
+{
+	public enum HttpMethod { GET, POST, DELETE }
+}
+
+public class FBResult
+{
+	public string Error { get; private set; }
+	public string Text { get; private set; }
+
+	internal FBResult(string text, string error)
+	{
+		Text = text;
+		Error = error;
+	}
+}
+
+public static class FB
+{
+	static string[] user;
+
+	public static bool IsLoggedIn => user != null;
+	public static string UserId => IsLoggedIn ? user[0] : "";
+
+	public static void Init(Action onInitComplete, Action<bool> onHideUnity)
+	{
+		if (GameObject.Find("UnityFacebookSDKPlugin") == null)
+			new GameObject("UnityFacebookSDKPlugin");
+		onInitComplete?.Invoke();
+	}
+
+	public static void Login(string scope, Action<FBResult> callback)
+	{
+		string[] named = Environment.GetEnvironmentVariable("FB_USER")?.Split(',');
+		user = named?.Length == 4 && named[0] != "" ? named : null;
+		callback(IsLoggedIn ? new FBResult("{\"user_id\":\"" + user[0] + "\"}", null) : new FBResult("", "Login cancelled"));
+	}
+
+	public static void API(string query, Facebook.HttpMethod method, Action<FBResult> callback, Dictionary<string, string> formData = null)
+	{
+		if (!IsLoggedIn || !query.StartsWith("/me?fields="))
+		{
+			callback(new FBResult("", IsLoggedIn ? "Unknown path " + query : "No user is logged in"));
+			return;
+		}
+		Dictionary<string, string> known = new Dictionary<string, string>
+		{
+			["id"] = user[0], ["first_name"] = user[1], ["last_name"] = user[2], ["gender"] = user[3], ["name"] = user[1] + " " + user[2],
+		};
+		// The fields are split at the commas outside parentheses, as in friends.limit(100).fields(a,b).
+		List<string> fields = new List<string> { "" };
+		int depth = 0;
+		foreach (char c in query.Substring("/me?fields=".Length))
+		{
+			depth += c == '(' ? 1 : c == ')' ? -1 : 0;
+			if (c == ',' && depth == 0)
+				fields.Add("");
+			else
+				fields[fields.Count - 1] += c;
+		}
+		callback(new FBResult(JsonSerializer.Serialize(fields.Where(known.ContainsKey).ToDictionary(f => f, f => known[f])), null));
+	}
+}

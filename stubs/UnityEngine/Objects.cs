@@ -170,18 +170,21 @@ namespace UnityEngine
 
 		public Transform parent { get { return parentTransform; } set { SetParent(value); } }
 
-		/// <summary>Keeps the world pose.</summary>
-		public void SetParent(Transform p)
+		/// <summary>Keeps the world pose, unless worldPositionStays is false.</summary>
+		public void SetParent(Transform p, bool worldPositionStays = true)
 		{
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			parentTransform?.children.Remove(this);
 			parentTransform = p;
 			p?.children.Add(this);
-			position = pos;
-			rotation = rot;
-			Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-			localScl = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
+			if (worldPositionStays)
+			{
+				position = pos;
+				rotation = rot;
+				Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+				localScl = new Vector3(scale.x / ps.x, scale.y / ps.y, scale.z / ps.z);
+			}
 			Engine.Awaken(gameObject);
 		}
 

@@ -20,6 +20,62 @@ static class Harness
 		Restart();
 	}
 
+	/// <summary>A fresh start on the game scene, after its first frames.</summary>
+	public static void Play(string fbUser = null, string server = null)
+	{
+		Fresh(fbUser, server);
+		Load(1);
+	}
+
+	/// <summary>Loads a level, as the play program does, and runs its first frames.</summary>
+	public static void Load(int level)
+	{
+		Engine.RegisterScene(0, Scenes.Login);
+		Engine.RegisterScene(1, Scenes.Game);
+		Engine.LoadLevel(level);
+		Engine.Run(0.1f);
+	}
+
+	/// <summary>Start, then the intro: the cat runs after the mouse.</summary>
+	public static void StartRun()
+	{
+		Click("StartBtn");
+		Engine.Run(3);
+		Assert.True(CatScript.isStarted);
+	}
+
+	public static void Press(KeyCode key)
+	{
+		Input.PressKey(key);
+		Engine.Step();
+	}
+
+	public static void Click(string name)
+	{
+		Assert.True(Engine.Click(name), "no button " + name);
+		Engine.Step();
+	}
+
+	public static void Swipe(float x, float y)
+	{
+		Vector2 from = new Vector2(600, 300);
+		Input.QueueTouches(new Touch { phase = TouchPhase.Began, position = from });
+		Input.QueueTouches(new Touch { phase = TouchPhase.Ended, position = from + new Vector2(x, y) });
+		Engine.Run(0.04f);
+	}
+
+	public static float Alpha(Component screen) => screen.GetComponent<CanvasGroup>().alpha;
+
+	public static AudioSource Music => GameStats.Audio.GetComponents<AudioSource>()[0];
+
+	/// <summary>Runs frames until the condition holds, at most the given seconds.</summary>
+	public static void Until(System.Func<bool> condition, float seconds = 10)
+	{
+		for (int i = 0; i < seconds / Engine.FrameTime && !condition(); i++)
+			Engine.Step();
+		Assert.True(condition());
+	}
+
 	/// <summary>The statics go back as Unity's domain reload puts them; the PlayerPrefs file stays.</summary>
 	public static void Restart()
 	{

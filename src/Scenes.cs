@@ -161,9 +161,9 @@ public class Scenes
 			toggle.OtherButtons = System.Array.FindAll(toggles, t => t != toggle);
 		board.AllTimeBtn.DefaultButton = true;
 		LeaderboardFieldScript row = Ui("LeaderboardBar", prefabs, 0, 0, 600, 40, typeof(LayoutElement)).AddComponent<LeaderboardFieldScript>();
-		row.NameText = Label("Name", row.transform, -150, 0, "");
-		row.ScoreText = Label("Score", row.transform, 200, 0, "");
-		row.ScoreTextShadow = Label("ScoreShadow", row.transform, 202, -2, "");
+		row.NameText = Label("RowName", row.transform, -150, 0, "");
+		row.ScoreText = Label("RowScore", row.transform, 200, 0, "");
+		row.ScoreTextShadow = Label("RowScoreShadow", row.transform, 202, -2, "");
 		board.LeaderboardBar = row;
 		leaderboard.Leaderboard = board;
 		GameStats.Leaderboard = leaderboard;

@@ -1,13 +1,15 @@
 // Stand-in for the Facebook SDK, a sign-in stand-in with no network. FB.Init makes the
-// "UnityFacebookSDKPlugin" object and calls back; FB.Login succeeds only for the user that the
-// setting FB_USER names (an environment variable: "id,first name,last name,gender"), else it fails;
-// FB.API answers "/me?fields=..." with the asked-for fields of that user as JSON, and an error when
+// "UnityFacebookSDKPlugin" object, kept across scene loads, and calls back; FB.Login succeeds only
+// for the user that the setting FB_USER names (an environment variable: "id,first name,last
+// name,gender"), else it fails; the setting FB_DECLINE_LOGINS is how many login dialogs that user
+// turns down first (default 0). FB.API answers "/me?fields=..." with the asked-for fields of that user as JSON, and an error when
 // nobody is logged in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 namespace Facebook
 {
@@ -29,21 +31,27 @@ public class FBResult
 public static class FB
 {
 	static string[] user;
+	static GameObject plugin;
+	static int declined;
 
 	public static bool IsLoggedIn => user != null;
 	public static string UserId => IsLoggedIn ? user[0] : "";
 
 	public static void Init(Action onInitComplete, Action<bool> onHideUnity)
 	{
-		if (GameObject.Find("UnityFacebookSDKPlugin") == null)
-			new GameObject("UnityFacebookSDKPlugin");
+		if (plugin == null)
+		{
+			plugin = new GameObject("UnityFacebookSDKPlugin");
+			Object.DontDestroyOnLoad(plugin);
+		}
 		onInitComplete?.Invoke();
 	}
 
 	public static void Login(string scope, Action<FBResult> callback)
 	{
 		string[] named = Environment.GetEnvironmentVariable("FB_USER")?.Split(',');
-		user = named?.Length == 4 && named[0] != "" ? named : null;
+		int.TryParse(Environment.GetEnvironmentVariable("FB_DECLINE_LOGINS"), out int declines);
+		user = named?.Length == 4 && named[0] != "" && declined++ >= declines ? named : null;
 		callback(IsLoggedIn ? new FBResult("{\"user_id\":\"" + user[0] + "\"}", null) : new FBResult("", "Login cancelled"));
 	}
 

@@ -37,12 +37,12 @@ namespace UnityEngine
 
 		public static void RegisterScene(int index, Action build) => scenes[index] = build;
 
-		/// <summary>Destroys every object and builds the scene registered under that index; Awake
+		/// <summary>Destroys every object but those kept on load and builds the scene registered under that index; Awake
 		/// runs once the whole scene is built, as when Unity loads a scene.</summary>
 		public static void LoadLevel(int index)
 		{
 			Application.isPlaying = true;
-			foreach (GameObject g in objects.ToList())
+			foreach (GameObject g in objects.Where(g => !g.keptOnLoad).ToList())
 				Remove(g);
 			touching.Clear();
 			pendingDestroy.Clear();

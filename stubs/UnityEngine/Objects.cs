@@ -32,6 +32,10 @@ namespace UnityEngine
 		public static void Destroy(Object obj) => Engine.Destroy(obj, false);
 		public static void DestroyImmediate(Object obj) => Engine.Destroy(obj, true);
 
+		/// <summary>The object, a root, outlives the loading of another scene.</summary>
+		public static void DontDestroyOnLoad(Object target) =>
+			((target as Component)?.gameObject ?? (GameObject)target).keptOnLoad = true;
+
 		/// <summary>Components of the type on active objects.</summary>
 		public static Object[] FindObjectsOfType(Type type) =>
 			Engine.ActiveComponents().Where(type.IsInstanceOfType).ToArray<Object>();
@@ -40,7 +44,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool activeSelf = true;
+		internal bool activeSelf = true, keptOnLoad;
 
 		public Transform transform { get; private set; }
 		public string tag { get; set; } = "Untagged";

@@ -64,6 +64,36 @@ static class Harness
 		Engine.Run(0.04f);
 	}
 
+	/// <summary>The game server's stand-in on a free loopback port; host is the WWW_HOST setting for it.</summary>
+	public static GameServer Server(out string host)
+	{
+		System.Net.Sockets.TcpListener probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		GameServer server = new GameServer(port);
+		server.Start();
+		host = "127.0.0.1:" + port;
+		return server;
+	}
+
+	/// <summary>What the action writes to standard output, such as the game's Debug.Log lines.</summary>
+	public static string Log(System.Action action)
+	{
+		StringWriter log = new StringWriter();
+		TextWriter output = Console.Out;
+		Console.SetOut(log);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(output);
+		}
+		return log.ToString();
+	}
+
 	public static float Alpha(Component screen) => screen.GetComponent<CanvasGroup>().alpha;
 
 	public static AudioSource Music => GameStats.Audio.GetComponents<AudioSource>()[0];

@@ -83,7 +83,7 @@ class Program
 		Console.WriteLine($"screen: {GameStats.CurrentScreen}, time {Time.time:F2} s, timeScale {Time.timeScale}");
 		Graphic[] shown = UnityEngine.Object.FindObjectsOfType(typeof(Graphic)).Cast<Graphic>().Where(Shown).ToArray();
 		Console.WriteLine("texts: " + string.Join(" | ", shown.OfType<Text>().Where(t => t.text != "").Select(t => t.name + " \"" + t.text + "\"")));
-		Console.WriteLine("images: " + string.Join(", ", shown.OfType<RawImage>().Select(i => i.name + (i.texture != null && i.texture.name != i.name ? " [" + i.texture.name + "]" : ""))));
+		Console.WriteLine("images: " + string.Join(", ", shown.Where(g => !(g is Text)).Select(g => g.name + (g is RawImage i && i.texture != null && i.texture.name != i.name ? " [" + i.texture.name + "]" : ""))));
 		if (GameStats.Audio != null)
 		{
 			AudioSource[] sources = GameStats.Audio.GetComponents<AudioSource>();
@@ -95,6 +95,12 @@ class Program
 			string state = !cat.IsAlive ? "dead" : !CatScript.isGameStarted ? "asleep" : !CatScript.isStarted ? "waking" : cat.isGLiding ? "sliding"
 				: cat.GetComponent<CharacterController>().isGrounded ? "running" : "in the air";
 			Console.WriteLine($"cat: lane {cat.currentTrackIndex}, {state}, at {cat.transform.position}, {(GameStats.CamScript.IsSideView ? "side" : "perspective")} view");
+			MouseRunnerScript mouse = UnityEngine.Object.FindObjectsOfType(typeof(MouseRunnerScript)).Cast<MouseRunnerScript>()
+				.OrderBy(m => Vector3.Distance(m.transform.position, cat.transform.position)).FirstOrDefault();
+			if (mouse != null)
+				Console.WriteLine($"nearest mouse: {Vector3.Distance(mouse.transform.position, cat.transform.position):F1} units away, lane {mouse.currentTrackIndex}");
+			if (GameStats.DeathPose.Poses[0].GetComponent<Renderer>().enabled)
+				Console.WriteLine("caught-mouse pose shown");
 		}
 	}
 }

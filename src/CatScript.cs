@@ -403,7 +403,7 @@ public class CatScript : CharacterScript, IReset
 	{
 		// The score screen appears 1 s after death, giving the death animation time to play.
 		yield return new WaitForSeconds(1);
-		GameStats.EndScreen.SetScore(distanceCovered, bubblesCount, GameStats.MiceCount);
+		GameStats.EndScreen.SetScore(distanceCovered, bubblesCount, killsCount);
 		yield return null;
 	}
 	

@@ -74,6 +74,7 @@ public class ObstacleScript : MonoBehaviour
                 {
                     Debug.Log("!Gliding");
                     characterScript.OnKilled();
+                    GameStats.Audio.PlayBoxSound();
                     GameStats.CamScript.Shake(0.08f, 0.01f, false);
                 }
                 else
@@ -84,6 +85,7 @@ public class ObstacleScript : MonoBehaviour
                         Debug.Log("Direct HIT");
                         GameStats.CamScript.Shake(0.08f, 0.01f, false);
                         characterScript.OnKilled();
+                        GameStats.Audio.PlayBoxSound();
                     }
                 }
                 return;
@@ -95,6 +97,7 @@ public class ObstacleScript : MonoBehaviour
                 Debug.Log("Direct HIT");
                 GameStats.CamScript.Shake(0.08f, 0.01f, false);
                 characterScript.OnKilled();
+                GameStats.Audio.PlayBoxSound();
             }
         }
     }

@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using System.Collections.Generic;
+using System.Linq;
 
 /// <summary>
 /// Builds the game's two scenes as Unity loads them from its scene files: level 0, the login scene,
@@ -26,27 +27,51 @@ public class Scenes
 		Transform prefabs = new GameObject("Prefabs").transform;
 		prefabs.gameObject.SetActive(false);
 
+		// The mouse that waits beside the track, with the arrows that mark it near the cat.
+		GameObject runner = Make("MouseRunner", prefabs, Vector3.zero, typeof(CharacterController), typeof(Animator));
+		runner.tag = "Mouse";
+		Make("MouseRunnerMesh", runner.transform, Vector3.zero, typeof(MeshRenderer));
+		MouseRunnerScript mousePrefab = runner.AddComponent<MouseRunnerScript>();
+		mousePrefab.isOnTrack = false;
+		ArrowsScript arrows = runner.AddComponent<ArrowsScript>();
+		arrows.ArrowImage = Ui("Arrow", prefabs, 0, 0, 40, 40, typeof(Image)).GetComponent<Image>();
+		arrows.ArrowTexture = Art<Texture>("Arrow");
+
+		// Three pools of platforms: basic ones with bubbles, bridges seen from the side, and
+		// advanced ones with mice and hazards.
+		PlatformScript[] basic = { Platform(prefabs, "Basic1", 8, 0), Platform(prefabs, "Basic2", 8, 0), Platform(prefabs, "Basic3", 8, 0) };
+		for (int lane = 0; lane < 3; lane++)
+		{
+			Bubbles(basic[lane], (lane + 1) % 3, 15);
+		}
+		PlatformScript[] bridge = { Platform(prefabs, "Bridge1", 6, 4), Platform(prefabs, "Bridge2", 6, 4), Platform(prefabs, "Bridge3", 6, 4) };
+		Bubbles(bridge[0], 1, 8);
+		Piece<SpringScript>(bridge[1], "Spring", 0, 12, 0, new Vector3(LaneWidth * 3, 1, 1)).LaneIndex = 1;
+		Piece<JumpInvokerScript>(bridge[2], "JumpInvoker", 0, 10, 0, new Vector3(LaneWidth * 3, 4, 1));
+		Bubbles(bridge[2], 1, 14);
+		PlatformScript[] advanced = { Platform(prefabs, "Advanced1", 8, 0), Platform(prefabs, "Advanced2", 8, 0), Platform(prefabs, "Advanced3", 8, 0) };
+		foreach (PlatformScript platform in advanced)
+		{
+			MouseInvokerScript invoker = Make("MouseInvoker", platform.transform, new Vector3(2 * LaneWidth, 1, 4)).AddComponent<MouseInvokerScript>();
+			invoker.MousePrefab = mousePrefab;
+			invoker.Target = Make("MouseTarget", invoker.transform, new Vector3(-2 * LaneWidth, 0, 6)).transform;
+		}
+		Steer(advanced[0], 18, 1);
+		Obstacle(advanced[0], 24, 1, false, false);
+		Bubbles(advanced[0], 0, 30);
+		Piece<SpringScript>(advanced[1], "Spring", 0, 16, 0, new Vector3(LaneWidth * 3, 1, 1)).LaneIndex = 0;
+		Steer(advanced[1], 22, 0, 2);
+		Obstacle(advanced[1], 28, 1, true, false);
+		Obstacle(advanced[2], 18, -1, false, true);
+		Steer(advanced[2], 26, 0, 1, 2);
+		Obstacle(advanced[2], 32, -1, false, false);
+
 		PlatformsManager platforms = new GameObject("PlatformsManager").AddComponent<PlatformsManager>();
 		platforms.totalPlatforms = 5;
 		platforms.usedPlatforms = new List<Transform>();
-		platforms.platfromPrefabs = new List<Transform>
-		{
-			Platform(prefabs, "Basic1", 8, 0),
-			Platform(prefabs, "Basic2", 8, 0),
-			Platform(prefabs, "Basic3", 8, 0),
-		};
-		platforms.bridgePlatfromPrefabs = new List<Transform>
-		{
-			Platform(prefabs, "Bridge1", 6, 4),
-			Platform(prefabs, "Bridge2", 6, 4),
-			Platform(prefabs, "Bridge3", 6, 4),
-		};
-		platforms.advancePlatfromPrefabs = new List<Transform>
-		{
-			Platform(prefabs, "Advanced1", 8, 0),
-			Platform(prefabs, "Advanced2", 8, 0),
-			Platform(prefabs, "Advanced3", 8, 0),
-		};
+		platforms.platfromPrefabs = System.Array.ConvertAll(basic, p => p.transform).ToList();
+		platforms.bridgePlatfromPrefabs = System.Array.ConvertAll(bridge, p => p.transform).ToList();
+		platforms.advancePlatfromPrefabs = System.Array.ConvertAll(advanced, p => p.transform).ToList();
 		GameStats.PlatformMgr = platforms;
 
 		GameObject manager = new GameObject("GameManager", typeof(BestScore));
@@ -200,7 +225,7 @@ public class Scenes
 	/// A platform prefab, its centre lane and the lanes on each side built with AddPoint, on a solid
 	/// box; its track points from the second to lastSideView look from the side.
 	/// </summary>
-	static Transform Platform(Transform prefabs, string name, int points, int lastSideView)
+	static PlatformScript Platform(Transform prefabs, string name, int points, int lastSideView)
 	{
 		PlatformScript platform = Make(name, prefabs, Vector3.zero).AddComponent<PlatformScript>();
 		for (int i = 0; i < points; i++)
@@ -217,7 +242,52 @@ public class Scenes
 		BoxCollider ground = Make("Ground", platform.transform, Vector3.zero, typeof(BoxCollider), typeof(MeshRenderer)).GetComponent<BoxCollider>();
 		ground.center = new Vector3(0, -0.5f, length / 2);
 		ground.size = new Vector3(LaneWidth * 5, 1, length + 2);
-		return platform.transform;
+		return platform;
+	}
+
+	/// <summary>
+	/// A piece of a platform at x across it and z along it: a trigger box of that size from bottom
+	/// up, a blank mesh, and the piece's script.
+	/// </summary>
+	static T Piece<T>(PlatformScript platform, string name, float x, float z, float bottom, Vector3 size) where T : Component
+	{
+		GameObject piece = Make(name, platform.transform, new Vector3(x, bottom, z), typeof(BoxCollider), typeof(MeshRenderer));
+		BoxCollider box = piece.GetComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.center = new Vector3(0, size.y / 2, 0);
+		box.size = size;
+		return piece.AddComponent<T>();
+	}
+
+	/// <summary>
+	/// Four bubbles in a lane, from z on, 5 apart.
+	/// </summary>
+	static void Bubbles(PlatformScript platform, int lane, float z)
+	{
+		for (int i = 0; i < 4; i++)
+		{
+			Piece<BubbleScript>(platform, "Bubble", (lane - 1) * LaneWidth, z + i * 5, 0.5f, Vector3.one);
+		}
+	}
+
+	/// <summary>
+	/// An obstacle across the lanes, whose lane rule and slide rule its script applies; one to slide
+	/// under hangs above the ground.
+	/// </summary>
+	static void Obstacle(PlatformScript platform, float z, int lane, bool laneForEscape, bool glideable)
+	{
+		ObstacleScript obstacle = Piece<ObstacleScript>(platform, "Obstacle", 0, z, glideable ? 1.9f : 0, new Vector3(LaneWidth * 3, glideable ? 1.2f : 2, 1));
+		obstacle.LaneIndex = lane;
+		obstacle.LaneIndexForEscape = laneForEscape;
+		obstacle.isGlideable = glideable;
+	}
+
+	/// <summary>
+	/// An obstacle invoker that steers the computer runners away from the blocked lanes.
+	/// </summary>
+	static void Steer(PlatformScript platform, float z, params int[] blockedLanes)
+	{
+		Piece<ObstacleInvoker>(platform, "ObstacleInvoker", 0, z, 0, new Vector3(LaneWidth * 3, 4, 1)).ObstacleIndices = new List<int>(blockedLanes);
 	}
 
 	static T Art<T>(string name) where T : Object, new()

@@ -220,7 +220,7 @@ namespace UnityEngine
 		{
 			if (loading > 0)
 				return;
-			foreach (GameObject g in root.ActiveHierarchy())
+			foreach (GameObject g in root.Hierarchy())
 				foreach (MonoBehaviour b in g.components.OfType<MonoBehaviour>().ToList())
 					if (!b.awoken && !b.destroyed)
 					{

@@ -97,21 +97,21 @@ namespace UnityEngine
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
-		/// <summary>Itself and its children, depth first, inactive ones left out.</summary>
-		internal IEnumerable<GameObject> ActiveHierarchy()
+		/// <summary>Itself and its children, depth first, inactive ones left out unless included.</summary>
+		internal IEnumerable<GameObject> Hierarchy(bool includeInactive = false)
 		{
-			if (!activeInHierarchy)
+			if (!includeInactive && !activeInHierarchy)
 				yield break;
 			yield return this;
 			foreach (Transform child in transform.children.ToList())
-				foreach (GameObject g in child.gameObject.ActiveHierarchy())
+				foreach (GameObject g in child.gameObject.Hierarchy(includeInactive))
 					yield return g;
 		}
 
-		public Component[] GetComponentsInChildren(Type type) =>
-			ActiveHierarchy().SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
-		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren(typeof(T)).Cast<T>().ToArray();
-		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) =>
+			Hierarchy(includeInactive).SelectMany(g => g.components).Where(type.IsInstanceOfType).ToArray();
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 
 		/// <summary>The first active object of that name.</summary>
 		public static GameObject Find(string name) =>
@@ -132,9 +132,9 @@ namespace UnityEngine
 		public Component GetComponent(string typeName) => gameObject.GetComponent(typeName);
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-		public Component[] GetComponentsInChildren(Type type) => gameObject.GetComponentsInChildren(type);
-		public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
-		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => gameObject.GetComponentsInChildren(type, includeInactive);
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
+		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 
 		// The old shortcut properties.
 		public Renderer renderer => GetComponent<Renderer>();

@@ -19,9 +19,10 @@ public class GameOverTests
 		Harness.Play();
 		Harness.StartRun();
 		Cat.bubblesCount = 3;
+		Cat.killsCount = 2;
 		Harness.Press(KeyCode.E);
 		Engine.Step();
-		int score = int.Parse(GameStats.HUD.DistanceTxt.text.Split(' ')[0]) + 3 * 10;
+		int score = int.Parse(GameStats.HUD.DistanceTxt.text.Split(' ')[0]) + 3 * 10 + 2 * 50;
 		Engine.Run(0.9f);
 		Assert.Equal("", End.ScoreTxt.text);
 		Engine.Run(0.3f);

@@ -141,23 +141,10 @@ public class RunTests
 	public void TheHudCountsEveryStepAndTheBubbleIconTurnsAndCycles()
 	{
 		Harness.Play();
-		Harness.StartRun();
-		Text distance = GameStats.HUD.DistanceTxt;
-		string before = distance.text;
-		Engine.Step();
-		Assert.NotEqual(before, distance.text);
-		Cat.bubblesCount = 4;
-		Cat.killsCount = 2;
-		Engine.Step();
-		Assert.Equal("4", GameStats.HUD.BubblesTxt.text);
-		Assert.Equal("2", GameStats.HUD.KillsTxt.text);
-
 		HUD3D icon = GameStats.Hud3D;
-		Assert.All(icon.GetComponentsInChildren<MeshRenderer>(), r => Assert.True(r.enabled));
 		Material first = icon.Faces[0].renderer.sharedMaterial;
 		Harness.Until(() => icon.Faces[0].renderer.sharedMaterial != first, 5);
 		Assert.Same(icon.SideMaterials[System.Array.IndexOf(icon.Materials, icon.Faces[0].renderer.sharedMaterial)], icon.Sides[0].renderer.sharedMaterial);
-
 		float Turn()
 		{
 			float angle = icon.transform.rotation.eulerAngles.y;
@@ -169,6 +156,18 @@ public class RunTests
 		Assert.True(Turn() > 2 * slow);
 		Engine.Run(2);
 		Assert.InRange(Turn(), slow * 0.9f, slow);
+
+		Harness.StartRun();
+		Assert.All(icon.GetComponentsInChildren<MeshRenderer>(), r => Assert.True(r.enabled));
+		Text distance = GameStats.HUD.DistanceTxt;
+		string before = distance.text;
+		Engine.Step();
+		Assert.NotEqual(before, distance.text);
+		Cat.bubblesCount = 4;
+		Cat.killsCount = 2;
+		Engine.Step();
+		Assert.Equal("4", GameStats.HUD.BubblesTxt.text);
+		Assert.Equal("2", GameStats.HUD.KillsTxt.text);
 	}
 
 	[Fact]

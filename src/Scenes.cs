@@ -44,6 +44,11 @@ public class Scenes
 		{
 			Bubbles(basic[lane], (lane + 1) % 3, 15);
 		}
+		// Leaves over the track that are hidden while a runner passes under them.
+		DisableObjects leavesTrigger = Piece<DisableObjects>(basic[0], "LeavesTrigger", 0, 25, 0, new Vector3(LaneWidth * 3, 4, 10));
+		leavesTrigger.theObject = Make("Leaves", basic[0].transform, new Vector3(0, 5, 25));
+		Part("Leaf0", leavesTrigger.theObject.transform);
+		Part("Leaf1", leavesTrigger.theObject.transform);
 		PlatformScript[] bridge = { Platform(prefabs, "Bridge1", 6, 4), Platform(prefabs, "Bridge2", 6, 4), Platform(prefabs, "Bridge3", 6, 4) };
 		Bubbles(bridge[0], 1, 8);
 		Piece<SpringScript>(bridge[1], "Spring", 0, 12, 0, new Vector3(LaneWidth * 3, 1, 1)).LaneIndex = 1;
@@ -102,6 +107,22 @@ public class Scenes
 		mouse.GetComponent<Animation>().AddClip(new AnimationClip { name = "MouseWithBagRun", length = 0.5f, wrapMode = WrapMode.Loop }, "MouseWithBagRun");
 		mouse.GetComponent<Animation>().AddClip(new AnimationClip { name = "MouseWithBagStole", length = 1.5f }, "MouseWithBagStole");
 		mouse.AddComponent<Mouse1Script>();
+
+		Make("BlobShadow", cat.transform, Vector3.zero, typeof(MeshRenderer)).AddComponent<BlobShadowController>();
+
+		// Scenery: water whose texture scrolls, a swinging tree log, and rocks merged into one mesh
+		// per material.
+		GameObject water = Make("Water", null, new Vector3(0, -4, 100), typeof(MeshRenderer), typeof(MeshCollider), typeof(WaterScript));
+		water.GetComponent<MeshRenderer>().sharedMaterial = Art<Material>("Water");
+		Make("TreeLog", null, new Vector3(-9, 3, 30), typeof(MeshRenderer)).AddComponent<TreeLog>().TargetCharacter = cat.transform;
+		Transform rocks = Make("Rocks", null, new Vector3(10, 0, 20), typeof(CombineChildren)).transform;
+		Material[] rockMaterials = { Art<Material>("Rock"), Art<Material>("Moss") };
+		for (int i = 0; i < 3; i++)
+		{
+			Transform rock = Make("Rock" + i, rocks, new Vector3(i * 2, 0, i * 3), typeof(MeshFilter), typeof(MeshRenderer)).transform;
+			rock.GetComponent<MeshFilter>().sharedMesh = new Mesh { name = "Rock", vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } };
+			rock.GetComponent<MeshRenderer>().sharedMaterial = rockMaterials[i % 2];
+		}
 
 		Camera mainCamera = new GameObject("Main Camera", typeof(Camera)).GetComponent<Camera>();
 		mainCamera.tag = "MainCamera";

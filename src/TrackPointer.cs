@@ -49,7 +49,7 @@ public class TrackPointer : MonoBehaviour {
 	
 	/// <summary>
 	/// Walks down the first-child chain, copying jump force, speed and view to each TrackPointer,
-	/// and stops at the first child without one.
+	/// and stops at the first child without one, or at the end of the chain.
 	/// </summary>
 	public void ApplySettingsToAllForwards() {
 		
@@ -64,7 +64,7 @@ public class TrackPointer : MonoBehaviour {
 			tr.jumpForce = jumpForce;
 			tr.speed = speed;
 			tr.view = view;
-			t = t.GetChild(0);
+			t = t.childCount > 0 ? t.GetChild(0) : null;
 		}
 	}
 	

@@ -119,7 +119,8 @@ namespace UnityEngine
 		public static void DrawGizmos()
 		{
 			Gizmos.drawn.Clear();
-			Send("OnDrawGizmos");
+			foreach (MonoBehaviour b in Behaviours().ToList())
+				Call(b, "OnDrawGizmos");
 		}
 
 		/// <summary>A fresh start, as Unity's domain reload: the engine's state and the statics of

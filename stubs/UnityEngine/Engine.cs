@@ -37,8 +37,8 @@ namespace UnityEngine
 
 		public static void RegisterScene(int index, Action build) => scenes[index] = build;
 
-		/// <summary>Destroys every object but those kept on load and builds the scene registered under that index; Awake
-		/// runs once the whole scene is built, as when Unity loads a scene.</summary>
+		/// <summary>Destroys every object but those kept on load and builds the scene registered
+		/// under that index; Awake runs once the whole scene is built, as when Unity loads a scene.</summary>
 		public static void LoadLevel(int index)
 		{
 			Application.isPlaying = true;

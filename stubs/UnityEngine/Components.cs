@@ -40,11 +40,7 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		List<int[]> submeshes = new List<int[]> { new int[0] };
 
-		public int subMeshCount
-		{
-			get { return submeshes.Count; }
-			set { submeshes = Enumerable.Range(0, value).Select(i => i < submeshes.Count ? submeshes[i] : new int[0]).ToList(); }
-		}
+		public int subMeshCount => submeshes.Count;
 
 		/// <summary>All submeshes' triangles; setting them makes one submesh.</summary>
 		public int[] triangles
@@ -54,7 +50,6 @@ namespace UnityEngine
 		}
 
 		public int[] GetTriangles(int submesh) => submeshes[submesh];
-		public void SetTriangles(int[] triangles, int submesh) => submeshes[submesh] = triangles;
 	}
 
 	public class MeshFilter : Component

@@ -78,9 +78,10 @@ namespace UnityEngine
 			}
 			Send("Update");
 			foreach (Component c in ActiveComponents())
+			{
 				(c as Animation)?.Advance(Time.deltaTime);
-			foreach (Component c in ActiveComponents())
 				(c as Animator)?.Advance(Time.deltaTime);
+			}
 			foreach (Routine r in routines.ToList())
 				if (routines.Contains(r) && r.frame < frameCount && (!(r.wait is WaitForSeconds) || Time.now >= r.resumeAt - 1e-6))
 					Resume(r);

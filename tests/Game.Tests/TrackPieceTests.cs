@@ -14,14 +14,18 @@ public class TrackPieceTests
 		GameStats.PlatformMgr.platfromPrefabs.Concat(GameStats.PlatformMgr.bridgePlatfromPrefabs).Concat(GameStats.PlatformMgr.advancePlatfromPrefabs)
 			.SelectMany(p => p.GetComponentsInChildren<T>(true)).First(pick);
 
-	/// <summary>A clone of the piece, on the ground that many units ahead of the runner.</summary>
-	static T Ahead<T>(T piece, Component runner, float distance) where T : Component
+	/// <summary>The piece, at its height above the ground, that many units ahead of the runner.</summary>
+	static T Place<T>(T piece, Component runner, float distance) where T : Component
 	{
-		T clone = (T)Object.Instantiate(piece);
-		clone.transform.rotation = runner.transform.rotation;
-		clone.transform.position = runner.transform.position + runner.transform.forward * distance + Vector3.up * (piece.transform.localPosition.y - 1);
-		return clone;
+		float height = piece.transform.localPosition.y;
+		piece.transform.rotation = runner.transform.rotation;
+		piece.transform.position = runner.transform.position + runner.transform.forward * distance + Vector3.up * (height - 1);
+		return piece;
 	}
+
+	/// <summary>A clone of a prefab's piece, placed ahead of the runner.</summary>
+	static T Ahead<T>(T piece, Component runner, float distance) where T : Component =>
+		Place((T)Object.Instantiate(piece), runner, distance);
 
 	static ObstacleScript Obstacle(int lane, bool escape, bool glideable)
 	{
@@ -30,7 +34,8 @@ public class TrackPieceTests
 		g.GetComponent<BoxCollider>().size = new Vector3(10, 2, 1);
 		ObstacleScript obstacle = g.AddComponent<ObstacleScript>();
 		(obstacle.LaneIndex, obstacle.LaneIndexForEscape, obstacle.isGlideable) = (lane, escape, glideable);
-		return Ahead(obstacle, Cat, 3);
+		obstacle.transform.localPosition = Vector3.up;
+		return Place(obstacle, Cat, 3);
 	}
 
 	/// <summary>A mouse from the advanced platforms' invoker, placed as there on the next platform,
@@ -208,7 +213,8 @@ public class TrackPieceTests
 			g.GetComponent<BoxCollider>().isTrigger = true;
 			g.GetComponent<BoxCollider>().size = new Vector3(10, 4, 1);
 			g.AddComponent<ObstacleInvoker>().ObstacleIndices = blocked.ToList();
-			Ahead(g.transform, mouse, 2);
+			g.transform.position = Vector3.up;
+			Place(g.transform, mouse, 2);
 			bool jumped = false;
 			for (int i = 0; i < 15; i++, Engine.Step())
 				jumped |= !Grounded(mouse);

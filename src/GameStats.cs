@@ -43,6 +43,7 @@ public class GameStats
 		}
 		set
 		{
+			string previous = currentScreen;
 			currentScreen = value;
 			switch (value)
 			{
@@ -56,14 +57,23 @@ public class GameStats
 				Audio.PlayBGMusic();
 				break;
 			case GameScreen.HOW_TO_PLAY_SCREEN:
-				(CurrentScreenObj = HowToPlay).Show();
+				CurrentScreenObj = HowToPlay;
+				HowToPlay.Show();
 				break;
 			case GameScreen.LEADER_BOARD_SCREEN:
 				CurrentScreenObj = Leaderboard;
+				if (previous == GameScreen.LEADER_BOARD_SCREEN_FB)
+				{
+					// Connect has just logged the player in: register, then load the boards once
+					Leaderboard.FetchData();
+					((BaseScreen)Leaderboard).Show();
+					break;
+				}
 				Leaderboard.Show();
 				break;
 			case GameScreen.LEADER_BOARD_SCREEN_FB:
-				(CurrentScreenObj = LeaderboardFB).Show();
+				CurrentScreenObj = LeaderboardFB;
+				LeaderboardFB.Show();
 				break;
 			case GameScreen.GAME_OVER_SCREEN:
 				EndScreen.Show();

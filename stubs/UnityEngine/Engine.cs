@@ -88,6 +88,8 @@ namespace UnityEngine
 			foreach (Object o in pendingDestroy.ToList())
 				Destroy(o, true);
 			pendingDestroy.Clear();
+			foreach (UI.VerticalLayoutGroup group in ActiveComponents().OfType<UI.VerticalLayoutGroup>().Where(g => g.enabled))
+				group.Arrange();
 			if (levelToLoad is int level)
 			{
 				levelToLoad = null;

@@ -59,8 +59,19 @@ namespace UnityEngine.UI
 	{
 	}
 
+	/// <summary>Stacks its children down from the top of its rect, each as tall as its LayoutElement.</summary>
 	public class VerticalLayoutGroup : Behaviour
 	{
+		internal void Arrange()
+		{
+			float top = ((RectTransform)transform).sizeDelta.y / 2;
+			foreach (Transform child in transform)
+			{
+				float height = child.GetComponent<LayoutElement>()?.minHeight ?? 0;
+				child.localPosition = new Vector3(0, top - height / 2, 0);
+				top -= height;
+			}
+		}
 	}
 
 	public class LayoutElement : Behaviour

@@ -150,11 +150,13 @@ public class OnlineTests : IDisposable
 		Assert.Equal(GameScreen.LEADER_BOARD_SCREEN_FB, GameStats.CurrentScreen);
 		Assert.Equal("", GameStats.FB_ID);
 
+		Post("score.php", "1001", "score", "300");
 		Environment.SetEnvironmentVariable("FB_USER", Ana);
 		Harness.Click("ConnectBtn");
 		Assert.Equal(GameScreen.LEADER_BOARD_SCREEN, GameStats.CurrentScreen);
 		Assert.Equal(("1001", "Ana Cat", "female"), (GameStats.FB_ID, GameStats.FB_Name, GameStats.FB_Gender));
 		Assert.Equal(0, Harness.Alpha(GameStats.LeaderboardFB));
 		Assert.Equal(1, Harness.Alpha(GameStats.Leaderboard));
+		Assert.Equal("Ana Cat:300", Rows());
 	}
 }

@@ -74,9 +74,9 @@ public class Scenes
 		PlatformsManager platforms = new GameObject("PlatformsManager").AddComponent<PlatformsManager>();
 		platforms.totalPlatforms = 5;
 		platforms.usedPlatforms = new List<Transform>();
-		platforms.platfromPrefabs = System.Array.ConvertAll(basic, p => p.transform).ToList();
-		platforms.bridgePlatfromPrefabs = System.Array.ConvertAll(bridge, p => p.transform).ToList();
-		platforms.advancePlatfromPrefabs = System.Array.ConvertAll(advanced, p => p.transform).ToList();
+		platforms.platfromPrefabs = basic.Select(p => p.transform).ToList();
+		platforms.bridgePlatfromPrefabs = bridge.Select(p => p.transform).ToList();
+		platforms.advancePlatfromPrefabs = advanced.Select(p => p.transform).ToList();
 		GameStats.PlatformMgr = platforms;
 
 		GameObject manager = new GameObject("GameManager", typeof(BestScore));
@@ -204,7 +204,9 @@ public class Scenes
 			board.WeeklyBtn = Toggle("WeeklyBtn", leaderboard.transform, 0),
 		};
 		foreach (ToggleBtnScript toggle in toggles)
+		{
 			toggle.OtherButtons = System.Array.FindAll(toggles, t => t != toggle);
+		}
 		board.AllTimeBtn.DefaultButton = true;
 		LeaderboardFieldScript row = Ui("LeaderboardBar", prefabs, 0, 0, 600, 40, typeof(LayoutElement)).AddComponent<LeaderboardFieldScript>();
 		row.NameText = Label("RowName", row.transform, -150, 0, "");

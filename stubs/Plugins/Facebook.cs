@@ -2,8 +2,8 @@
 // "UnityFacebookSDKPlugin" object, kept across scene loads, and calls back; FB.Login succeeds only
 // for the user that the setting FB_USER names (an environment variable: "id,first name,last
 // name,gender"), else it fails; the setting FB_DECLINE_LOGINS is how many login dialogs that user
-// turns down first (default 0). FB.API answers "/me?fields=..." with the asked-for fields of that user as JSON, and an error when
-// nobody is logged in.
+// turns down first (default 0). FB.API answers "/me?fields=..." with the asked-for fields of that
+// user as JSON, and an error when nobody is logged in.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 
 namespace Facebook
 {
-	public enum HttpMethod { GET, POST, DELETE }
+	public enum HttpMethod { GET }
 }
 
 public class FBResult

@@ -1,6 +1,5 @@
 // Stand-in for the SimpleJSON library: JSON.Parse, JSONNode and JSONArray, with the parsing handed
 // on to System.Text.Json. A missing key or index reads as no text and 0; ToString gives JSON text.
-using System.Linq;
 using System.Text.Json;
 
 namespace SimpleJSON
@@ -25,8 +24,7 @@ namespace SimpleJSON
 		public JSONNode this[int aIndex] =>
 			Kind == JsonValueKind.Array && aIndex >= 0 && aIndex < element.GetArrayLength() ? Wrap(element[aIndex]) : new JSONNode();
 
-		public int Count =>
-			Kind == JsonValueKind.Array ? element.GetArrayLength() : Kind == JsonValueKind.Object ? element.EnumerateObject().Count() : 0;
+		public int Count => Kind == JsonValueKind.Array ? element.GetArrayLength() : 0;
 
 		/// <summary>A string's text, a number's or a boolean's JSON text, else no text.</summary>
 		public string Value =>

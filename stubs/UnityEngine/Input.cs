@@ -5,9 +5,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, A, D, E, R, S, W, Space, Escape, UpArrow, DownArrow, LeftArrow, RightArrow }
+	public enum KeyCode { A, D, E, R, S, W, Space, Escape, UpArrow, DownArrow, LeftArrow, RightArrow }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
 	public struct Touch
 	{

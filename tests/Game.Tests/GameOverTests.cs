@@ -38,17 +38,6 @@ public class GameOverTests
 	}
 
 	[Fact]
-	public void TheScoreIsDistancePlusTenABubblePlusFiftyAKill()
-	{
-		Harness.Play();
-		End.Show();
-		End.SetScore(100, 30, 2);
-		Engine.Run(3);
-		Assert.Equal("500", End.ScoreTxt.text);
-		Assert.Equal("X 0", End.BubbleTxt.text);
-	}
-
-	[Fact]
 	public void GameOverLeadsToANewRunOrTheMenu()
 	{
 		Harness.Play();

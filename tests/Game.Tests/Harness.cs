@@ -21,9 +21,9 @@ static class Harness
 	}
 
 	/// <summary>A fresh start on the game scene, after its first frames.</summary>
-	public static void Play(string fbUser = null, string server = null)
+	public static void Play()
 	{
-		Fresh(fbUser, server);
+		Fresh();
 		Load(1);
 	}
 

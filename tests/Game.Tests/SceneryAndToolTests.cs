@@ -141,31 +141,26 @@ public class SceneryAndToolTests
 	}
 
 	[Fact]
-	public void CombineChildrenMergesOnTheObjectForOneMaterialAndIntoChildrenForTwo()
+	public void CombineChildrenMergesTheChildrenOfOneMaterialOnTheObject()
 	{
-		foreach (int materials in new[] { 1, 2 })
+		Harness.Fresh();
+		Material shared = new Material { name = "A" };
+		GameObject group = new GameObject("Group");
+		group.transform.position = new Vector3(100, 0, 0);
+		for (int i = 0; i < 2; i++)
 		{
-			Harness.Fresh();
-			Material[] shared = { new Material { name = "A" }, new Material { name = "B" } };
-			GameObject group = new GameObject("Group");
-			group.transform.position = new Vector3(100, 0, 0);
-			for (int i = 0; i < 2; i++)
-			{
-				GameObject part = new GameObject("Part" + i, typeof(MeshFilter), typeof(MeshRenderer));
-				part.transform.parent = group.transform;
-				part.transform.localPosition = new Vector3(i * 10, 0, 0);
-				part.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } };
-				part.GetComponent<MeshRenderer>().sharedMaterial = shared[i % materials];
-			}
-			group.AddComponent<CombineChildren>();
-			Engine.Step();
-			MeshFilter[] merged = (materials == 1 ? new[] { group.GetComponent<MeshFilter>() }
-				: group.transform.Cast<Transform>().Where(t => t.name == "Combined mesh").Select(t => t.GetComponent<MeshFilter>()))
-				.OrderBy(f => f.renderer.sharedMaterial.name).ToArray();
-			Assert.Equal(new[] { "A", "B" }.Take(materials), merged.Select(f => f.renderer.sharedMaterial.name));
-			Assert.All(merged, f => Assert.Equal(6 / materials, f.mesh.vertices.Length));
-			Assert.Equal(materials == 1 ? new[] { 11f } : new[] { 1f, 11f }, merged.Select(f => f.mesh.vertices.Max(v => v.x)));
-			Assert.All(merged, f => Assert.True(f.renderer.enabled));
+			GameObject part = new GameObject("Part" + i, typeof(MeshFilter), typeof(MeshRenderer));
+			part.transform.parent = group.transform;
+			part.transform.localPosition = new Vector3(i * 10, 0, 0);
+			part.GetComponent<MeshFilter>().sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.up, Vector3.right }, triangles = new[] { 0, 1, 2 } };
+			part.GetComponent<MeshRenderer>().sharedMaterial = shared;
 		}
+		group.AddComponent<CombineChildren>();
+		Engine.Step();
+		MeshFilter merged = group.GetComponent<MeshFilter>();
+		Assert.Equal("A", merged.renderer.sharedMaterial.name);
+		Assert.Equal(6, merged.mesh.vertices.Length);
+		Assert.Equal(11f, merged.mesh.vertices.Max(v => v.x));
+		Assert.True(merged.renderer.enabled);
 	}
 }

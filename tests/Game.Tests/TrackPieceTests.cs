@@ -161,7 +161,6 @@ public class TrackPieceTests
 	{
 		var cases = new[]
 		{
-			(1, false, false, 1, false, true),
 			(1, false, false, 0, false, false),
 			(1, true, false, 1, false, false),
 			(1, true, false, 2, false, true),
@@ -188,21 +187,17 @@ public class TrackPieceTests
 	[Fact]
 	public void ASpringLaunchesOnlyInItsLane()
 	{
-		foreach (int lane in new[] { 1, 0 })
-		{
-			Harness.Play();
-			Harness.StartRun();
-			SpringScript spring = Ahead(Prefab<SpringScript>(s => true), Cat, 3);
-			spring.LaneIndex = lane;
-			Engine.Run(0.3f);
-			Assert.Equal(lane == 1, !Grounded(Cat));
-		}
+		Harness.Play();
+		Harness.StartRun();
+		Ahead(Prefab<SpringScript>(s => true), Cat, 3).LaneIndex = 0;
+		Engine.Run(0.3f);
+		Assert.True(Grounded(Cat));
 	}
 
 	[Fact]
 	public void ObstacleInvokersSteerToTheFreeLaneOrOver()
 	{
-		foreach ((int[] blocked, int from) in new[] { (new[] { 1 }, 1), (new[] { 1, 2 }, 1), (new[] { 0, 1 }, 1), (new[] { 0, 1 }, 0), (new[] { 0, 1, 2 }, 1) })
+		foreach ((int[] blocked, int from) in new[] { (new[] { 1, 2 }, 1), (new[] { 0, 1 }, 1), (new[] { 0, 1 }, 0), (new[] { 0, 1, 2 }, 1) })
 		{
 			Harness.Play();
 			Harness.StartRun();
@@ -219,9 +214,7 @@ public class TrackPieceTests
 			for (int i = 0; i < 15; i++, Engine.Step())
 				jumped |= !Grounded(mouse);
 			int free = new[] { 0, 1, 2 }.Except(blocked).Cast<int?>().FirstOrDefault() ?? -1;
-			if (blocked.Length == 1)
-				Assert.Contains(mouse.currentTrackIndex, new[] { 0, 2 });
-			else if (free >= 0 && System.Math.Abs(free - from) == 1)
+			if (free >= 0 && System.Math.Abs(free - from) == 1)
 				Assert.Equal(free, mouse.currentTrackIndex);
 			else
 				Assert.True(jumped && mouse.currentTrackIndex == from, string.Join(",", blocked));

@@ -67,9 +67,11 @@ public class GameStats
 					// Connect has just logged the player in: register, then load the boards once
 					Leaderboard.FetchData();
 					((BaseScreen)Leaderboard).Show();
-					break;
 				}
-				Leaderboard.Show();
+				else
+				{
+					Leaderboard.Show();
+				}
 				break;
 			case GameScreen.LEADER_BOARD_SCREEN_FB:
 				CurrentScreenObj = LeaderboardFB;

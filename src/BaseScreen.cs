@@ -33,6 +33,7 @@ public class BaseScreen : MonoBehaviour {
 	
 	// Call to show menu screen
 	public void Show(float alpha = 1) {
+		rawImages = GetComponentsInChildren<RawImage>();
 		for (int i = 0; i < rawImages.Length; i++) {
 			rawImages[i].enabled = true; 
 		}

@@ -98,10 +98,12 @@ public class CameraScript : MonoBehaviour, IReset
 			UpdateShake();
 		}
 		
-		// After death only the shake is updated; GameOverTransition is not called here.
+		// After death only the shake is updated, once a step; GameOverTransition is not called
+		// here.
 		if (!target.IsAlive)
 		{
-			UpdateShake();
+			if (!isShakeStarted)
+				UpdateShake();
 			return;
 		}
 		else if (!CatScript.isGameStarted)

@@ -199,10 +199,11 @@ public class CatScriptCopy : MonoBehaviour
                 charPos.x = 0;
             }
 
-            // Progress along the segment per axis: 0 at the previous point and 1 at the target. z
-            // is divided unchecked, so a segment with no z change divides by zero.
+            // Progress along the segment per axis: 0 at the previous point and 1 at the target, and
+            // 0 on an axis that the segment does not change.
             Vector3 division = new Vector3(movementVector.x == 0f ? 0f : charPos.x / movementVector.x,
-                movementVector.y == 0f ? 0f : charPos.y / movementVector.y, charPos.z / movementVector.z);
+                movementVector.y == 0f ? 0f : charPos.y / movementVector.y,
+                Mathf.Abs(movementVector.z) < 0.001f ? 0f : charPos.z / movementVector.z);
 
             // Past the target point on x or z, so the runner moves on to the next segment.
             if (division.x > 1f || division.z > 1f)
@@ -241,6 +242,11 @@ public class CatScriptCopy : MonoBehaviour
                         currentPlatform = nextPlatform;
                     }
                     camera.IsSideView = !currentPlatform.GetComponent<PlatformScript>().isPerspective;
+                    if (camera.IsSideView)
+                    {
+                        // Side-view platforms allow only the middle lane.
+                        currentTrackIndex = 1;
+                    }
                 }
             }
         }
@@ -330,7 +336,8 @@ public class CatScriptCopy : MonoBehaviour
         }
 
         Vector3 division = new Vector3(movementVector.x == 0f ? 0f : charPos.x / movementVector.x,
-               movementVector.y == 0f ? 0f : charPos.y / movementVector.y, charPos.z / movementVector.z);
+               movementVector.y == 0f ? 0f : charPos.y / movementVector.y,
+               Mathf.Abs(movementVector.z) < 0.001f ? 0f : charPos.z / movementVector.z);
 
 
 

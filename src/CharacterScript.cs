@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// </summary>
 public class CharacterScript : MonoBehaviour
 {
-	public static float distanceTraveled;
+	public float distanceTraveled;
 	
 	public GameObject currentPlatform;
 	public GameObject PlatformManagerContainer;
@@ -266,7 +266,8 @@ public class CharacterScript : MonoBehaviour
 			charPos.x = Mathf.Clamp(charPos.x, 1f, float.MaxValue);
 
 			Vector3 division = new Vector3(movementVector.x == 0f ? 0f : charPos.x / movementVector.x,
-				movementVector.y == 0f ? 0f : charPos.y / movementVector.y, charPos.z / movementVector.z);
+				movementVector.y == 0f ? 0f : charPos.y / movementVector.y,
+				Mathf.Abs(movementVector.z) < 0.001f ? 0f : charPos.z / movementVector.z);
 
 
 			float distance_div = division.z;
@@ -314,10 +315,13 @@ public class CharacterScript : MonoBehaviour
 
 					PlatformFinished(currentPlatform);
 					
-					// The next platform may be null; switchLane handles a null platform, but
-					// TrackManagement then skips track logic.
+					// The next platform may be null; TrackManagement then skips track logic until
+					// switchLane falls back to the first platform.
 					currentPlatform = nextPlatform;
 					
+					// The view tag comes from the new platform's first point.
+					if (currentPlatform)
+						track = currentPlatform.GetComponent<PlatformScript>().track;
 					OnTrackPointChanged(track.Spheres[currentIndex - 1].GetComponent<TrackPointer>().view);
 				}
 			}
@@ -355,7 +359,7 @@ public class CharacterScript : MonoBehaviour
 		if (currentPlatform == null)
 		{
 			Debug.Log("NULL PLATFROM");
-			platformManager.GetPlatform(0);
+			currentPlatform = platformManager.GetPlatform(0);
 			currentIndex = 1;
 			return;
 		}
@@ -423,7 +427,8 @@ public class CharacterScript : MonoBehaviour
 		}
 
 		Vector3 division = new Vector3(movementVector.x == 0f ? 0f : charPos.x / movementVector.x,
-			   movementVector.y == 0f ? 0f : charPos.y / movementVector.y, charPos.z / movementVector.z);
+			   movementVector.y == 0f ? 0f : charPos.y / movementVector.y,
+			   Mathf.Abs(movementVector.z) < 0.001f ? 0f : charPos.z / movementVector.z);
 
 
 

@@ -74,6 +74,11 @@ public class DeathPoseScript : MonoBehaviour {
 	/// </summary>
 	public void ShowMouse(int index){
 
+		// A pose still showing is hidden before the new one starts.
+		if(currentIndex>=0)
+			for(int i=0;i<posesRenderers[currentIndex].meshRenderer.Length;i++)
+				posesRenderers[currentIndex].meshRenderer[i].enabled=false;
+
 		currentIndex = index;
 		lerpIndex = 0;
 

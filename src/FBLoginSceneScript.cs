@@ -2,6 +2,8 @@ using UnityEngine;
 using Facebook;
 
 public class FBLoginSceneScript : MonoBehaviour {
+	int apiErrors;
+	
 	// Use this for initialization
 	void Start () {
 		
@@ -53,6 +55,7 @@ public class FBLoginSceneScript : MonoBehaviour {
 			Debug.Log ("FB LOG IN Worked "+FB.UserId);
 			GameStats.FB_ID = FB.UserId;
 			
+			apiErrors = 0;
 			FB.API("/me?fields=id,first_name,friends.limit(100).fields(first_name,id)", HttpMethod.GET, APICallback);
 			string url = " http://fb-service.example/fb_application/dingdong/service.php";
 			WWWForm form = new WWWForm();
@@ -68,6 +71,9 @@ public class FBLoginSceneScript : MonoBehaviour {
 	void APICallback(FBResult result) {
 		if(result.Error != null) {
 			Debug.Log ("APICallback ERROR");
+			// The profile is asked for again at most twice.
+			if(++apiErrors >= 3)
+				return;
 			FB.API("/me?fields=id,first_name,friends.limit(100).fields(first_name,id)", HttpMethod.GET, APICallback);
 			return;
 		}

@@ -2,6 +2,8 @@ using UnityEngine;
 using SimpleJSON; // for JSON
 
 public class LeaderboardFBScript : BaseScreen {
+	int apiErrors;
+
 	public LeaderboardFBScript() {}
 
 	void Start () 
@@ -74,6 +76,7 @@ public class LeaderboardFBScript : BaseScreen {
 		if (FB.IsLoggedIn) 
 		{
 			Debug.Log("FB LOG IN Worked " + FB.UserId);
+			apiErrors = 0;
 			FB.API("/me?fields=id,first_name,last_name,gender,friends.limit(100).fields(first_name,id)", 
 			       Facebook.HttpMethod.GET,
 			       APICallback,
@@ -96,6 +99,9 @@ public class LeaderboardFBScript : BaseScreen {
 		if (result.Error != null)
 		{
 			Debug.Log ("APICallback ERROR");
+			// The profile is asked for again at most twice.
+			if (++apiErrors >= 3)
+				return;
 			FB.API("/me?fields=id,first_name,last_name,gender,friends.limit(100).fields(first_name,id)", 
 			       Facebook.HttpMethod.GET,
 			       APICallback,

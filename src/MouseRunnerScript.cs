@@ -11,7 +11,7 @@ public class MouseRunnerScript :  CharacterScript,IReset {
 	/// <summary>
 	/// Each mouse gets its own slowdown rate between 0.08 and 0.1 per second.
 	/// </summary>
-	float speedDecrementFactor = Random.Range(0.08f,0.1f);
+	float speedDecrementFactor;
 	
 	Vector3 targetPosition;
 	public Vector3 TargetPosition{
@@ -30,6 +30,7 @@ public class MouseRunnerScript :  CharacterScript,IReset {
 			}
 		
 		Start();
+		speedDecrementFactor = Random.Range(0.08f,0.1f);
 		
 		// The animator is frozen until the cat comes within 40 units.
 		GetComponent<Animator>().speed=0;

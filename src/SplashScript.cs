@@ -38,7 +38,7 @@ public class SplashScript : MonoBehaviour
 		// screen edge, stopping within 4 pixels.
 		if (GameStats.CurrentScreen != "SPLASH_SCREEN")
 		{
-			if (Mathf.Abs(GetComponent<RectTransform>().position.x - Screen.width + GetComponent<RectTransform>().rect.width) > 4f)
+			if (Mathf.Abs(GetComponent<RectTransform>().position.x - Screen.width - GetComponent<RectTransform>().rect.width) > 4f)
 				GetComponent<RectTransform>().position = Vector3.Lerp(GetComponent<RectTransform>().position, new Vector2(Screen.width + GetComponent<RectTransform>().rect.width, GetComponent<RectTransform>().position.y), Time.deltaTime * 5);
 			
 			return;

@@ -79,7 +79,7 @@ public class Track{
 		// The first side points are offset 0.2 sideways; later ones copy the centre offset, so the
 		// lanes stay parallel.
 		if(spheresR.Count == 0)
-			g.transform.localPosition = spheres[spheres.Count-1].transform.localPosition + new Vector3(0.2f,1,0);
+			g.transform.localPosition = spheres[spheres.Count-1].transform.localPosition + new Vector3(0.2f,0,0);
 		else
 			g.transform.localPosition = spheres[spheres.Count-1].transform.localPosition;
 		
@@ -98,7 +98,7 @@ public class Track{
 		g.gameObject.tag = "TrackL";
 		
 		if(spheresL.Count == 0)
-			g.transform.localPosition = spheres[spheres.Count-1].transform.localPosition + new Vector3(-0.2f,1,0);
+			g.transform.localPosition = spheres[spheres.Count-1].transform.localPosition + new Vector3(-0.2f,0,0);
 		else
 			g.transform.localPosition = spheres[spheres.Count-1].transform.localPosition;
 		

@@ -55,7 +55,7 @@ public class TrackPointer : MonoBehaviour {
 		
 		// Recursively set following
 		
-		Transform t = transform.GetChild(0);
+		Transform t = transform.childCount > 0 ? transform.GetChild(0) : null;
 		while (t) {
 			TrackPointer tr = t.GetComponent(typeof(TrackPointer)) as TrackPointer;
 			if(tr == null) {

@@ -48,6 +48,6 @@ public class TreeLog : MonoBehaviour
 
 
 
-        transform.localRotation = Quaternion.Euler(Vector3.Slerp(new Vector3(0, 0, -Range), new Vector3(0, 0,Range), transitionFactor));
+        transform.localRotation = Quaternion.Euler(Vector3.Lerp(new Vector3(0, 0, -Range), new Vector3(0, 0,Range), transitionFactor));
     }
 }

@@ -82,6 +82,17 @@ public class EarlierComponentTests
 		Harness.Press(KeyCode.DownArrow);
 		Assert.True(copy.isGLiding);
 
+		GameObject next = GameStats.PlatformMgr.getNextPlatform(copy.currentPlatform);
+		next.GetComponent<PlatformScript>().isPerspective = false;
+		Harness.Until(() => copy.currentPlatform == next);
+		Assert.Equal(1, copy.currentTrackIndex);
+		next = GameStats.PlatformMgr.getNextPlatform(next);
+		track = next.GetComponent<PlatformScript>().track;
+		track.Spheres[2].transform.position = track.Spheres[1].transform.position + Vector3.right * 10;
+		Harness.Until(() => copy.currentPlatform == next);
+		Engine.Run(0.3f);
+		Assert.InRange(copy.transform.position.x - track.Spheres[1].transform.position.x, 1f, 10f);
+
 		copy.OnKilled();
 		Vector3 at = copy.transform.position;
 		Engine.Run(0.2f);

@@ -47,6 +47,9 @@ public class MenuTests
 			Assert.Equal(GameScreen.SPLASH_SCREEN, GameStats.CurrentScreen);
 			Assert.Equal(0, Harness.Alpha(GameStats.HowToPlay));
 		}
+		BaseScreen neverHidden = new GameObject("Screen", typeof(CanvasGroup)).AddComponent<BaseScreen>();
+		neverHidden.Show();
+		Assert.Equal(1, Harness.Alpha(neverHidden));
 	}
 
 	[Fact]

@@ -19,6 +19,7 @@ public class SceneryAndToolTests
 		Assert.Equal(offset - 0.1f, water.sharedMaterial.GetTextureOffset("_MainTex").x, 3);
 		Assert.False(GameObject.Find("Water").GetComponent<MeshCollider>().enabled);
 		Assert.NotEqual(swing.ToString(), log.localRotation.ToString());
+		Assert.Equal(Vector3.forward, log.localRotation * Vector3.forward);
 
 		Transform rocks = GameObject.Find("Rocks").transform;
 		MeshFilter[] merged = rocks.Cast<Transform>().Where(t => t.name == "Combined mesh").Select(t => t.GetComponent<MeshFilter>()).ToArray();
@@ -62,6 +63,7 @@ public class SceneryAndToolTests
 		pointers[1].ApplySettingsToAllForwards();
 		Assert.Equal(new[] { 0.7f, 2, 2, 2 }, pointers.Select(p => p.speed));
 		Assert.Equal(TrackPointer.SIDE_VIEW, pointers[3].view);
+		pointers[3].ApplySettingsToAllForwards();
 		pointers[2].speed = 5;
 		pointers[2].ApplySettingsToAllBackwards();
 		Assert.Equal(new[] { 5f, 5, 5, 2 }, pointers.Select(p => p.speed));
@@ -73,6 +75,9 @@ public class SceneryAndToolTests
 		Assert.Equal(12, Gizmos.drawn.Count(d => d.kind == "Sphere" && d.color.Equals(Color.red)));
 		Assert.Equal(3, Gizmos.drawn.Count(d => d.kind == "Line" && d.color.Equals(Color.yellow)));
 		Assert.Equal(new Vector3(1, 1, 1), Gizmos.drawn.Single(d => d.kind == "Cube").from);
+		PlatformScript single = new GameObject("Single").AddComponent<PlatformScript>();
+		single.AddPoint();
+		Assert.Equal(new Vector3(0.2f, 1, 0), single.track.SpheresR[0].transform.position);
 
 		TrackTest test = new GameObject("TrackTest").AddComponent<TrackTest>();
 		for (int i = 0; i < 3; i++)

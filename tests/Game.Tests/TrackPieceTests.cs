@@ -234,6 +234,10 @@ public class TrackPieceTests
 		Assert.True(Vector3.Dot(cam.position - Cat.transform.position, Cat.transform.right) > 5);
 		Harness.Until(() => !GameStats.CamScript.IsSideView);
 		Assert.True(Cat.IsAlive);
+		GameObject next = GameStats.PlatformMgr.getNextPlatform(Cat.currentPlatform);
+		next.GetComponent<PlatformScript>().track.Spheres[0].GetComponent<TrackPointer>().view = TrackPointer.SIDE_VIEW;
+		Harness.Until(() => Cat.currentPlatform == next);
+		Assert.True(GameStats.CamScript.IsSideView);
 
 		Harness.Play();
 		Harness.StartRun();

@@ -3,11 +3,11 @@ using UnityEngine.UI;
 
 public class ExitScreenScript : MonoBehaviour {
 	// Use this for initialization
-	private RawImage[] childrenTransform;
+	private RawImage[] dialogImages;
 	void Start () {
-		childrenTransform = GetComponentsInChildren<RawImage>();
-		for (int i = 0; i < childrenTransform.Length; i++) {
-			childrenTransform [i].enabled = false;
+		dialogImages = GetComponentsInChildren<RawImage>();
+		for (int i = 0; i < dialogImages.Length; i++) {
+			dialogImages [i].enabled = false;
 		}
 	}
 	
@@ -20,8 +20,8 @@ public class ExitScreenScript : MonoBehaviour {
 			} else if (GameStats.CurrentScreen == "GAME_OVER_SCREEN") {
 				GameStats.resetScript.ShowMainMenu ();
 			} else {
-				for (int i = 0; i < childrenTransform.Length; i++) {
-					childrenTransform [i].enabled = true;
+				for (int i = 0; i < dialogImages.Length; i++) {
+					dialogImages [i].enabled = true;
 					Time.timeScale = 0;
 				}
 			}
@@ -29,8 +29,8 @@ public class ExitScreenScript : MonoBehaviour {
 	}
 	public void OnYesBtnCLicked() {
 		if(GameStats.CurrentScreen == "GAME_SCREEN") {
-			for (int i = 0; i < childrenTransform.Length; i++) {
-				childrenTransform [i].enabled = false;
+			for (int i = 0; i < dialogImages.Length; i++) {
+				dialogImages [i].enabled = false;
 			}
 			GameStats.pause.OnMainMenu ();
 		}else {
@@ -38,8 +38,8 @@ public class ExitScreenScript : MonoBehaviour {
 		}
 	}
 	public void OnNoBtnCLicked() {
-		for (int i = 0; i < childrenTransform.Length; i++) {
-			childrenTransform [i].enabled = false;
+		for (int i = 0; i < dialogImages.Length; i++) {
+			dialogImages [i].enabled = false;
 		}
 		if(GameStats.CurrentScreen == "GAME_SCREEN") {
 			GameStats.pause.Resume();

@@ -213,11 +213,11 @@ public class CatScriptCopy : MonoBehaviour
                     currentIndex++;
                     // The overshoot is carried into the new segment. For example, progress 1.25
                     // puts the runner a quarter of the way along it.
-                    Vector3 camPos = trackPointers[currentIndex - 1].transform.position + (
+                    Vector3 runnerPos = trackPointers[currentIndex - 1].transform.position + (
                                          (trackPointers[currentIndex].transform.position -
                                           trackPointers[currentIndex - 1].transform.position) *
                                          ((division.x > 1f ? division.x - 1f : division.z - 1f)));
-                    characterController.transform.position = new Vector3(camPos.x, characterController.transform.position.y, camPos.z);
+                    characterController.transform.position = new Vector3(runnerPos.x, characterController.transform.position.y, runnerPos.z);
                 }
                 else
                 {

@@ -297,11 +297,11 @@ public class CharacterScript : MonoBehaviour
 				{
 					currentIndex++;
 
-					Vector3 camPos = trackPointers[currentIndex - 1].transform.position + (
+					Vector3 runnerPos = trackPointers[currentIndex - 1].transform.position + (
 										 (trackPointers[currentIndex].transform.position -
 										  trackPointers[currentIndex - 1].transform.position) *
 										 ((0)));
-					characterController.transform.position = new Vector3(camPos.x, characterController.transform.position.y, camPos.z);
+					characterController.transform.position = new Vector3(runnerPos.x, characterController.transform.position.y, runnerPos.z);
 					// The view tag is always read from the middle lane's points, whichever lane is
 					// active.
 					OnTrackPointChanged(track.Spheres[currentIndex - 1].GetComponent<TrackPointer>().view);

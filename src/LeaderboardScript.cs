@@ -119,7 +119,7 @@ public class LeaderboardScript : MonoBehaviour {
 		leaderboardFieldsList = new List<Transform>();
 
 		// Caps the board at twenty rows.
-		float counter = (float)currentList.Count;
+		float counter = currentList.Count;
 		if(counter > 20){
 			counter = 20;
 		}
@@ -128,7 +128,6 @@ public class LeaderboardScript : MonoBehaviour {
 			Transform trans = Instantiate(LeaderboardBar.transform) as Transform;
 			RectTransform rect = trans.GetComponent<RectTransform>();
 			Vector2 v = rect.sizeDelta;
-			float ratio = v.x/v.y;
 
 			rect.transform.SetParent(transform);
 			rect.GetComponent<LeaderboardFieldScript>().Name = currentList[i].name;

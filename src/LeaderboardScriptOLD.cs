@@ -122,7 +122,7 @@ public class LeaderboardScriptOLD : MonoBehaviour {
 		}
 		leaderboardFieldsList = new List<Transform>();
 
-		float counter = (float)currentList.Count;
+		float counter = currentList.Count;
 		if(counter > 20){
 			counter = 20;
 		}
@@ -133,7 +133,6 @@ public class LeaderboardScriptOLD : MonoBehaviour {
 			// Read before SetParent so the height can compare the template width with the width
 			// after parenting.
 			Vector2 v = rect.sizeDelta;
-			float ratio = v.x/v.y;
 
 			rect.transform.SetParent(transform);
 			rect.GetComponent<LeaderboardFieldScript>().Name = currentList[i].name;

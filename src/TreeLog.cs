@@ -16,7 +16,7 @@ public class TreeLog : MonoBehaviour
         // Start value falls anywhere in [-Range, Range], so it is often outside 0..1; the first
         // FixedUpdate clamps it to an end.
         transitionFactor = Random.Range(-Range,Range);
-        isReversed = (Random.Range(-Range,Range)< 0.0f)?true:false;
+        isReversed = Random.Range(-Range,Range)< 0.0f;
     }
 	
 
